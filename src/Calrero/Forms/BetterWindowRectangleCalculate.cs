@@ -52,11 +52,8 @@ namespace Calrero.Forms{
 
 			//ウィンドウの右位置がWorkingArea外の場合
 			if( window.Right > workingArea.Right ){
-				// The +1 lets the right edge land one pixel past the working area, because
-				// Rectangle.Right already excludes its last pixel.
-				window.X = workingArea.Right - window.Width +1;	//0が左端・
-																//座標系のつもり・・・・うん。
-																//右端の位置 = 左端の位置 + 幅 - 1・・・右端を含めるように-1演算
+				// Rectangle.Right already excludes its last pixel, so the window ends at the edge.
+				window.X = workingArea.Right - window.Width;
 			}
 
 			//ウィンドウの上位置がWorkingArea外の場合
@@ -66,9 +63,7 @@ namespace Calrero.Forms{
 
 			//ウィンドウの下位置がWorkingArea外の場合
 			if( window.Bottom > workingArea.Bottom ){
-				window.Y = workingArea.Bottom - window.Height+1;	//0が左端・
-																	//座標系のつもり・・・・うん。
-																	//下端の位置 = 上端の位置 + 高さ - 1・・・下端を含めるように-1演算
+				window.Y = workingArea.Bottom - window.Height;
 			}
 
 			return window;

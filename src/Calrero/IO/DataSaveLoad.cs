@@ -110,8 +110,8 @@ namespace Calrero.IO{
 				// false and File.Replace is used instead.
 				if(Environment.OSVersion.Platform == PlatformID.Win32NT){
 					//Winならちゃんとやる
-					if( DataSaveLoad.WindowsNativeWrapper.MoveFileEx(pathOfTemporaryFile, pathOfSettingFile, DataSaveLoad.WindowsNativeWrapper.MoveFileFlags.MOVEFILE_REPLACE_EXISTING |
-						DataSaveLoad.WindowsNativeWrapper.MoveFileFlags.MOVEFILE_WRITE_THROUGH) ){
+					if( DataSaveLoad.WindowsNativeWrapper.MoveFileEx(pathOfTemporaryFile, pathOfSettingFile, DataSaveLoad.WindowsNativeWrapper.MOVEFILE_REPLACE_EXISTING |
+						DataSaveLoad.WindowsNativeWrapper.MOVEFILE_WRITE_THROUGH) ){
 						//成功・・・
 						doInFallBack = true;
 					}else{
