@@ -18,6 +18,11 @@ namespace PictConvUp
 			this.components = new System.ComponentModel.Container();
 			this.labelDropHint = new System.Windows.Forms.Label();
 			this.listBoxConverted = new System.Windows.Forms.ListBox();
+			this.contextMenuStripConverted = new System.Windows.Forms.ContextMenuStrip(this.components);
+			this.toolStripMenuItemOpen = new System.Windows.Forms.ToolStripMenuItem();
+			this.toolStripMenuItemOpenFolder = new System.Windows.Forms.ToolStripMenuItem();
+			this.toolStripMenuItemCopy = new System.Windows.Forms.ToolStripMenuItem();
+			this.labelSelectedInfo = new System.Windows.Forms.Label();
 			this.buttonLoadFromClipboard = new System.Windows.Forms.Button();
 			this.labelFrame = new System.Windows.Forms.Label();
 			this.numericUpDownWidth = new System.Windows.Forms.NumericUpDown();
@@ -41,6 +46,7 @@ namespace PictConvUp
 			this.buttonSelectFolder = new System.Windows.Forms.Button();
 			this.buttonMyPictures = new System.Windows.Forms.Button();
 			this.checkBoxDeleteOnClose = new System.Windows.Forms.CheckBox();
+			this.buttonAbout = new System.Windows.Forms.Button();
 			this.contextMenuStripTrimAlign = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.folderBrowserDialogSaveTo = new System.Windows.Forms.FolderBrowserDialog();
 			((System.ComponentModel.ISupportInitialize)(this.numericUpDownWidth)).BeginInit();
@@ -62,12 +68,52 @@ namespace PictConvUp
 			// listBoxConverted
 			// 
 			this.listBoxConverted.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right));
+			this.listBoxConverted.ContextMenuStrip = this.contextMenuStripConverted;
 			this.listBoxConverted.FormattingEnabled = true;
 			this.listBoxConverted.IntegralHeight = false;
 			this.listBoxConverted.Location = new System.Drawing.Point(12, 58);
 			this.listBoxConverted.Name = "listBoxConverted";
-			this.listBoxConverted.Size = new System.Drawing.Size(250, 316);
+			this.listBoxConverted.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
+			this.listBoxConverted.Size = new System.Drawing.Size(250, 262);
 			this.listBoxConverted.TabIndex = 1;
+			this.listBoxConverted.SelectedIndexChanged += new System.EventHandler(this.listBoxConverted_SelectedIndexChanged);
+			this.listBoxConverted.DoubleClick += new System.EventHandler(this.toolStripMenuItemOpen_Click);
+			this.listBoxConverted.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listBoxConverted_KeyDown);
+			// 
+			// contextMenuStripConverted
+			// 
+			this.contextMenuStripConverted.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.toolStripMenuItemOpen,
+			this.toolStripMenuItemOpenFolder,
+			this.toolStripMenuItemCopy});
+			this.contextMenuStripConverted.Name = "contextMenuStripConverted";
+			// 
+			// toolStripMenuItemOpen
+			// 
+			this.toolStripMenuItemOpen.Name = "toolStripMenuItemOpen";
+			this.toolStripMenuItemOpen.Text = "Open";
+			this.toolStripMenuItemOpen.Click += new System.EventHandler(this.toolStripMenuItemOpen_Click);
+			// 
+			// toolStripMenuItemOpenFolder
+			// 
+			this.toolStripMenuItemOpenFolder.Name = "toolStripMenuItemOpenFolder";
+			this.toolStripMenuItemOpenFolder.Text = "Open the folder";
+			this.toolStripMenuItemOpenFolder.Click += new System.EventHandler(this.toolStripMenuItemOpenFolder_Click);
+			// 
+			// toolStripMenuItemCopy
+			// 
+			this.toolStripMenuItemCopy.Name = "toolStripMenuItemCopy";
+			this.toolStripMenuItemCopy.ShortcutKeyDisplayString = "Ctrl+C";
+			this.toolStripMenuItemCopy.Text = "Copy";
+			this.toolStripMenuItemCopy.Click += new System.EventHandler(this.toolStripMenuItemCopy_Click);
+			// 
+			// labelSelectedInfo
+			// 
+			this.labelSelectedInfo.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right));
+			this.labelSelectedInfo.Location = new System.Drawing.Point(12, 324);
+			this.labelSelectedInfo.Name = "labelSelectedInfo";
+			this.labelSelectedInfo.Size = new System.Drawing.Size(250, 56);
+			this.labelSelectedInfo.TabIndex = 26;
 			// 
 			// buttonLoadFromClipboard
 			// 
@@ -311,6 +357,7 @@ namespace PictConvUp
 			this.buttonSelectFolder.Name = "buttonSelectFolder";
 			this.buttonSelectFolder.Size = new System.Drawing.Size(150, 27);
 			this.buttonSelectFolder.Text = "Choose folder...";
+			this.buttonSelectFolder.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			this.buttonSelectFolder.UseVisualStyleBackColor = true;
 			this.buttonSelectFolder.TabIndex = 22;
 			this.buttonSelectFolder.Click += new System.EventHandler(this.buttonSelectFolder_Click);
@@ -331,11 +378,22 @@ namespace PictConvUp
 			this.checkBoxDeleteOnClose.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
 			this.checkBoxDeleteOnClose.Location = new System.Drawing.Point(276, 390);
 			this.checkBoxDeleteOnClose.Name = "checkBoxDeleteOnClose";
-			this.checkBoxDeleteOnClose.Size = new System.Drawing.Size(312, 22);
+			this.checkBoxDeleteOnClose.Size = new System.Drawing.Size(226, 22);
 			this.checkBoxDeleteOnClose.Text = "Delete converted pictures on exit";
 			this.checkBoxDeleteOnClose.UseVisualStyleBackColor = true;
 			this.checkBoxDeleteOnClose.TabIndex = 24;
 			this.checkBoxDeleteOnClose.CheckedChanged += new System.EventHandler(this.checkBoxDeleteOnClose_CheckedChanged);
+			// 
+			// buttonAbout
+			// 
+			this.buttonAbout.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+			this.buttonAbout.Location = new System.Drawing.Point(508, 388);
+			this.buttonAbout.Name = "buttonAbout";
+			this.buttonAbout.Size = new System.Drawing.Size(80, 27);
+			this.buttonAbout.Text = "About...";
+			this.buttonAbout.UseVisualStyleBackColor = true;
+			this.buttonAbout.TabIndex = 25;
+			this.buttonAbout.Click += new System.EventHandler(this.buttonAbout_Click);
 			// 
 			// contextMenuStripTrimAlign
 			// 
@@ -346,6 +404,8 @@ namespace PictConvUp
 			this.AllowDrop = true;
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.ClientSize = new System.Drawing.Size(600, 425);
+			this.Controls.Add(this.labelSelectedInfo);
+			this.Controls.Add(this.buttonAbout);
 			this.Controls.Add(this.checkBoxDeleteOnClose);
 			this.Controls.Add(this.buttonMyPictures);
 			this.Controls.Add(this.buttonSelectFolder);
@@ -387,6 +447,11 @@ namespace PictConvUp
 
 		private System.Windows.Forms.Label labelDropHint;
 		private System.Windows.Forms.ListBox listBoxConverted;
+		private System.Windows.Forms.ContextMenuStrip contextMenuStripConverted;
+		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemOpen;
+		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemOpenFolder;
+		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemCopy;
+		private System.Windows.Forms.Label labelSelectedInfo;
 		private System.Windows.Forms.Button buttonLoadFromClipboard;
 		private System.Windows.Forms.Label labelFrame;
 		private System.Windows.Forms.NumericUpDown numericUpDownWidth;
@@ -410,6 +475,7 @@ namespace PictConvUp
 		private System.Windows.Forms.Button buttonSelectFolder;
 		private System.Windows.Forms.Button buttonMyPictures;
 		private System.Windows.Forms.CheckBox checkBoxDeleteOnClose;
+		private System.Windows.Forms.Button buttonAbout;
 		private System.Windows.Forms.ContextMenuStrip contextMenuStripTrimAlign;
 		private System.Windows.Forms.FolderBrowserDialog folderBrowserDialogSaveTo;
 	}

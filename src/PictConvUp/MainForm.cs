@@ -3,8 +3,13 @@ using Calrero.Forms;
 using PictConvUp.Properties;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace PictConvUp
@@ -27,6 +32,12 @@ namespace PictConvUp
 		/// </summary>
 		private bool showingConfig;
 
+		/// <summary>
+		/// Set once the window has agreed to close, so that pictures handed over by another start
+		/// are no longer converted.
+		/// </summary>
+		internal bool Finishing { get; private set; }
+
 		public MainForm(MainControl mainCtrl)
 		{
 			InitializeComponent();
@@ -35,6 +46,10 @@ namespace PictConvUp
 			labelDropHint.Text = Resources.PleaseDragPicture;
 			buttonLoadFromClipboard.Text = Resources.LoadFromClipboard;
 			buttonTrimAlign.Text = Resources.MainFormButtonTrimAlign;
+			buttonSelectFolder.Image = Resources.saveHS;
+			toolStripMenuItemOpen.Image = Resources.OpenFile;
+			toolStripMenuItemOpenFolder.Image = Resources.openfolderHS;
+			toolStripMenuItemCopy.Image = Resources.CopyHS;
 			// In the order of WayOfDecideImageSize.
 			comboBoxSizeMethod.Items.AddRange(new object[] {
 				Resources.SizeDicisionMethodNotChangeSize, Resources.SizeDicisionMethodIgnoreAspectRate,
@@ -93,9 +108,12 @@ namespace PictConvUp
 		{
 			listBoxConverted.BeginUpdate();
 			listBoxConverted.Items.Clear();
-			foreach (ConvertedImageInfo info in imageManagement.ConvertedImageList)
+			lock (imageManagement.ConvertedImageList)
 			{
-				listBoxConverted.Items.Add(Path.GetFileName(info.ConvertedPath));
+				foreach (ConvertedImageInfo info in imageManagement.ConvertedImageList)
+				{
+					listBoxConverted.Items.Add(Path.GetFileName(info.ConvertedPath));
+				}
 			}
 			listBoxConverted.EndUpdate();
 			if (listBoxConverted.Items.Count > 0)
@@ -105,8 +123,108 @@ namespace PictConvUp
 		}
 
 		/// <summary>
-		/// The presets, then the entries that add the current frame and open the preset editor. The
-		/// preset equal to the frame is selected.
+		/// The converted pictures selected in the list, in its order.
+		/// </summary>
+		private List<ConvertedImageInfo> SelectedImages()
+		{
+			return listBoxConverted.SelectedIndices.Cast<int>().Select(i => imageManagement.ConvertedImageList[i]).ToList();
+		}
+
+		private void listBoxConverted_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			List<ConvertedImageInfo> selected = SelectedImages();
+			if (selected.Count != 1)
+			{
+				labelSelectedInfo.Text = selected.Count == 0 ? "" : string.Format(Resources.NItemsSelected, selected.Count);
+				return;
+			}
+			string path = selected[0].ConvertedPath;
+			if (!File.Exists(path))
+			{
+				labelSelectedInfo.Text = Resources.MessageOfNotFoundTheFile;
+				return;
+			}
+			using (FileStream stream = File.OpenRead(path))
+			using (Image image = ImageLoader.LoadImageFromFileStream(stream, Path.GetExtension(path)))
+			{
+				labelSelectedInfo.Text = string.Join(Environment.NewLine, string.Format(Resources.ConvertedFromInfoString, selected[0].OriginalPath),
+					string.Format(Resources.BytesToDisplay, stream.Length), string.Format(Resources.BitInfo, Image.GetPixelFormatSize(image.PixelFormat)));
+			}
+		}
+
+		private void listBoxConverted_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.Return)
+			{
+				toolStripMenuItemOpen_Click(sender, e);
+			}
+			else if (e.KeyData == (Keys.Control | Keys.C))
+			{
+				toolStripMenuItemCopy_Click(sender, e);
+			}
+		}
+
+		private void toolStripMenuItemOpen_Click(object sender, EventArgs e)
+		{
+			if (listBoxConverted.SelectedIndex >= 0)
+			{
+				string path = imageManagement.ConvertedImageList[listBoxConverted.SelectedIndex].ConvertedPath;
+				OpenWithDesktop(path, File.Exists(path), Resources.MessageOfNotFoundTheFile, Resources.MessageOfCouldNotOpenTheFile);
+			}
+		}
+
+		private void toolStripMenuItemOpenFolder_Click(object sender, EventArgs e)
+		{
+			if (listBoxConverted.SelectedIndex >= 0)
+			{
+				string path = Path.GetDirectoryName(imageManagement.ConvertedImageList[listBoxConverted.SelectedIndex].ConvertedPath);
+				OpenWithDesktop(path, Directory.Exists(path), Resources.MessageOfNotFoundTheDirectory, Resources.MessageOfCouldNotOpenTheDirectory);
+			}
+		}
+
+		/// <summary>
+		/// Opens a file or folder with the desktop's default program. Mono's shell start does not
+		/// reach xdg-open for what is not a program, so xdg-open is started by name there.
+		/// </summary>
+		private void OpenWithDesktop(string path, bool exists, string notFoundMessage, string couldNotOpenMessage)
+		{
+			if (!exists)
+			{
+				MessageBox.Show(this, notFoundMessage, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
+			try
+			{
+				Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + path + "\"") : new ProcessStartInfo(path));
+			}
+			catch (Win32Exception)
+			{
+				MessageBox.Show(this, couldNotOpenMessage, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+		}
+
+		/// <summary>
+		/// Puts the selected pictures that still exist on the clipboard as files, as ProgressForm
+		/// does after a batch.
+		/// </summary>
+		private void toolStripMenuItemCopy_Click(object sender, EventArgs e)
+		{
+			List<ConvertedImageInfo> selected = SelectedImages();
+			StringCollection files = new StringCollection();
+			files.AddRange(selected.Select(i => i.ConvertedPath).Where(File.Exists).ToArray());
+			if (files.Count > 0)
+			{
+				Clipboard.SetFileDropList(files);
+			}
+			if (files.Count < selected.Count)
+			{
+				MessageBox.Show(this, Resources.MessageOfNotFoundSomePicturesWhenCopyToClipboard, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+		}
+
+		/// <summary>
+		/// The presets, then the entries that set the display's size, swap the frame's sides, add
+		/// the current frame and open the preset editor. The preset equal to the frame is selected.
 		/// </summary>
 		private void RenewPresets()
 		{
@@ -116,6 +234,8 @@ namespace PictConvUp
 			{
 				comboBoxPreset.Items.Add(size);
 			}
+			comboBoxPreset.Items.Add(Resources.SelectResolutionCurrentDisplay);
+			comboBoxPreset.Items.Add(Resources.SelectResolutionSwapWidthHeight);
 			comboBoxPreset.Items.Add(Resources.SelectResolutionAddCurrentToPreset);
 			comboBoxPreset.Items.Add(Resources.SelectResolutionEditPreset);
 			comboBoxPreset.SelectedIndex = comboBoxPreset.Items.IndexOf(mainCtrl.Configuration.SizeOfFrameOfConvertedImage);
@@ -175,10 +295,18 @@ namespace PictConvUp
 
 		private void MainForm_DragDrop(object sender, DragEventArgs e)
 		{
-			string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
+			ConvertFiles(e.Data.GetData(DataFormats.FileDrop) as string[]);
+		}
+
+		/// <summary>
+		/// Converts dropped or handed-over files in a progress window of their own, so that the
+		/// main window stays usable and batches can run side by side.
+		/// </summary>
+		internal void ConvertFiles(string[] files)
+		{
 			if (files != null && files.Length > 0)
 			{
-				new ProgressForm(files, 0, files.Length, mainCtrl, imageManagement, new Converter(mainCtrl), RenewListBox).ShowDialog(this);
+				new ProgressForm(files, 0, files.Length, mainCtrl, imageManagement, new Converter(mainCtrl), RenewListBox).Show(this);
 			}
 		}
 
@@ -226,7 +354,17 @@ namespace PictConvUp
 		{
 			if (showingConfig) return;
 			int index = comboBoxPreset.SelectedIndex;
-			if (comboBoxPreset.SelectedItem is Size size)
+			Size frame = mainCtrl.Configuration.SizeOfFrameOfConvertedImage;
+			object chosen = comboBoxPreset.SelectedItem;
+			if (index == comboBoxPreset.Items.Count - 4)
+			{
+				chosen = Screen.FromControl(this).Bounds.Size;
+			}
+			else if (index == comboBoxPreset.Items.Count - 3)
+			{
+				chosen = new Size(frame.Height, frame.Width);
+			}
+			if (chosen is Size size)
 			{
 				showingConfig = true;
 				numericUpDownWidth.Value = Math.Min(size.Width, numericUpDownWidth.Maximum);
@@ -325,17 +463,45 @@ namespace PictConvUp
 			mainCtrl.Configuration.DeleteConvertedImageWhenApplicationClosed = checkBoxDeleteOnClose.Checked;
 		}
 
+		private void buttonAbout_Click(object sender, EventArgs e)
+		{
+			AssemblyName assembly = typeof(MainForm).Assembly.GetName();
+			using (Bitmap icon = Resources.ProgramIcon)
+			using (Form about = new Form())
+			{
+				about.Text = string.Format(Resources.AboutOf, assembly.Name);
+				about.FormBorderStyle = FormBorderStyle.FixedDialog;
+				about.MaximizeBox = false;
+				about.MinimizeBox = false;
+				about.ShowInTaskbar = false;
+				about.StartPosition = FormStartPosition.CenterParent;
+				about.ClientSize = new Size(280, 88);
+				about.Controls.Add(new PictureBox { Image = icon, Location = new Point(12, 12), Size = new Size(64, 64), SizeMode = PictureBoxSizeMode.Zoom });
+				about.Controls.Add(new Label { Name = "labelAbout", Location = new Point(88, 12), Size = new Size(180, 64),
+					Text = assembly.Name + Environment.NewLine + string.Format(Resources.VersionIs, assembly.Version) });
+				about.ShowDialog(this);
+			}
+		}
+
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			Config config = mainCtrl.Configuration;
-			if (config.DeleteConvertedImageWhenApplicationClosed && imageManagement.ConvertedImageList.Count > 0)
+			if (OwnedForms.OfType<ProgressForm>().Any(f => f.Converting))
 			{
-				if (MessageBox.Show(this, Resources.MessageOfConfirmDeletePictAndCloseApp, Resources.MessageTitleConfirmDeletePictAndCloseApp,
-					    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-				{
-					e.Cancel = true;
-					return;
-				}
+				MessageBox.Show(this, Resources.MessageOfConvertingOtherPictures, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+				e.Cancel = true;
+				return;
+			}
+			Config config = mainCtrl.Configuration;
+			bool delete = config.DeleteConvertedImageWhenApplicationClosed && imageManagement.ConvertedImageList.Count > 0;
+			if (delete && MessageBox.Show(this, Resources.MessageOfConfirmDeletePictAndCloseApp, Resources.MessageTitleConfirmDeletePictAndCloseApp,
+				    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			{
+				e.Cancel = true;
+				return;
+			}
+			Finishing = true;
+			if (delete)
+			{
 				DeleteConvertedImages();
 			}
 			Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
@@ -352,8 +518,11 @@ namespace PictConvUp
 		{
 			List<string> failedFiles = new List<string>();
 			List<string> directories = new List<string>();
+			int number = 0;
 			foreach (ConvertedImageInfo info in imageManagement.ConvertedImageList)
 			{
+				labelDropHint.Text = string.Format(Resources.ProgressInfoFormDeletingCount, ++number, imageManagement.ConvertedImageList.Count);
+				labelDropHint.Refresh();
 				try
 				{
 					File.Delete(info.ConvertedPath);

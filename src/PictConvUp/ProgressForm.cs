@@ -42,6 +42,11 @@ namespace PictConvUp
 		private bool failed;
 
 		/// <summary>
+		/// True until the batch has finished, while the window refuses to close.
+		/// </summary>
+		internal bool Converting => !allowClose;
+
+		/// <summary>
 		/// 進行状況画面を制御するコンストラクタ
 		/// </summary>
 		///　<param name="imPath">変換前の画像へのファイルパスを入れた 配列</param>
@@ -166,7 +171,11 @@ namespace PictConvUp
 					//　画像の変換に成功すると、変換後の画像情報（完成系の画像情報）クラスを作成し、
 					cii = new ConvertedImageInfo(imPath[i], pathOfConvertedImage);
 					// 変換済み画像情報リストに追加するとともに、
-					iman.ConvertedImageList.Add(cii);
+					// Batches run side by side, so the list is locked while it is changed or read.
+					lock (iman.ConvertedImageList)
+					{
+						iman.ConvertedImageList.Add(cii);
+					}
 					//　クリップボードに入れる情報に使用する、パスの配列に変換後の画像のファイルパスを登録する。
 					sclConvertedImagePath.Add(cii.ConvertedPath);
 				}
@@ -294,6 +303,9 @@ namespace PictConvUp
 			if (e.Cancelled || mainCtrl.Configuration.ActionOfConvertWindowWhenConverted == ActionOfWorkedWindow.Close ||
 			(!failed && mainCtrl.Configuration.ActionOfConvertWindowWhenConverted == ActionOfWorkedWindow.DontCloseOnlyWhenFailed))
 			{
+				// Mono ignores Close while another window's dialog disables this one, so it is
+				// closed again once enabled.
+				this.EnabledChanged += (s, a) => { if (this.Enabled) this.Close(); };
 				this.Close();
 				return;
 			}

@@ -1,4 +1,6 @@
 using Calrero.Forms;
+using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -18,8 +20,22 @@ namespace PictConvUp.Tests
 		/// </summary>
 		private static void Drop(MainForm form, params string[] files)
 		{
+			StartDrop(form, files);
+			TestSupport.WaitForBatches();
+		}
+
+		private static void StartDrop(MainForm form, params string[] files)
+		{
 			DragEventArgs drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
 			typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { drop });
+		}
+
+		/// <summary>
+		/// Presses keys in the control as the keyboard would.
+		/// </summary>
+		private static void Press(Control control, Keys keys)
+		{
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(keys) });
 		}
 
 		[Fact]
@@ -33,7 +49,7 @@ namespace PictConvUp.Tests
 			saved.Configuration.LocationOfMainWindow = new Point(30, 40);
 			saved.Save();
 
-			TestSupport.Drive(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, null), () =>
+			TestSupport.Drive(() => typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }), () =>
 			{
 				MainForm form = TestSupport.OpenForm<MainForm>();
 				if (form == null || !form.Visible)
@@ -125,7 +141,147 @@ namespace PictConvUp.Tests
 				presets.SelectedIndex = presets.Items.Count - 2;
 				Assert.Equal(new Size(700, 500), mainCtrl.Configuration.PresetOfSizeOfConvertedImage[4]);
 				Assert.Equal(new Size(700, 500), presets.SelectedItem);
-				Assert.Equal(13, presets.Items.Count);
+				Assert.Equal(15, presets.Items.Count);
+			}
+		}
+
+		[Fact]
+		public void DisplaySizeAndSwappedFrameAreChosenLikePresets()
+		{
+			MainControl mainCtrl = TestSupport.NewMainControl();
+			mainCtrl.Configuration.SizeOfFrameOfConvertedImage = new Size(800, 600);
+			var presetsBefore = mainCtrl.Configuration.PresetOfSizeOfConvertedImage.ToList();
+			using (MainForm form = new MainForm(mainCtrl))
+			{
+				form.Show();
+				ComboBox presets = TestSupport.Find<ComboBox>(form, "comboBoxPreset");
+
+				presets.SelectedIndex = presets.Items.Count - 3;
+				Assert.Equal(new Size(600, 800), mainCtrl.Configuration.SizeOfFrameOfConvertedImage);
+				Assert.Equal(600, TestSupport.Find<NumericUpDown>(form, "numericUpDownWidth").Value);
+				Assert.Equal(presetsBefore, mainCtrl.Configuration.PresetOfSizeOfConvertedImage);
+
+				presets.SelectedIndex = presets.Items.Count - 4;
+				Assert.Equal(Screen.FromControl(form).Bounds.Size, mainCtrl.Configuration.SizeOfFrameOfConvertedImage);
+				Assert.Equal(presetsBefore, mainCtrl.Configuration.PresetOfSizeOfConvertedImage);
+			}
+		}
+
+		[Fact]
+		public void AboutShowsTheVersion()
+		{
+			using (MainForm form = new MainForm(TestSupport.NewMainControl()))
+			{
+				form.Show();
+				string shown = null;
+				TestSupport.Drive(TestSupport.Find<Button>(form, "buttonAbout").PerformClick, () =>
+				{
+					Form about = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "About PictConvUp");
+					if (about == null)
+					{
+						return false;
+					}
+					shown = TestSupport.Find<Label>(about, "labelAbout").Text;
+					about.Close();
+					return true;
+				});
+				Assert.Contains("Version " + typeof(MainForm).Assembly.GetName().Version, shown);
+			}
+		}
+
+		[Fact]
+		public void SelectingConvertedPicturesTellsOfThem()
+		{
+			MainControl mainCtrl = TestSupport.NewMainControl(saveFolder);
+			using (MainForm form = new MainForm(mainCtrl))
+			{
+				form.Show();
+				string source = TestSupport.WritePicture(sourceFolder, "alpha.png", 40, 30, true);
+				Drop(form, source, TestSupport.WritePicture(sourceFolder, "other.png", 40, 30));
+				ListBox list = TestSupport.Find<ListBox>(form, "listBoxConverted");
+				Label info = TestSupport.Find<Label>(form, "labelSelectedInfo");
+
+				list.SetSelected(0, true);
+				Assert.Equal(string.Join(Environment.NewLine, "Converted from " + source,
+					new FileInfo(Path.Combine(saveFolder, "alpha.png")).Length + " bytes", "32 bit"), info.Text);
+
+				list.SetSelected(1, true);
+				Assert.Equal("2 items selected", info.Text);
+			}
+		}
+
+		[Fact]
+		public void CopyPutsTheSelectedPicturesThatStillExistOnTheClipboard()
+		{
+			MainControl mainCtrl = TestSupport.NewMainControl(saveFolder);
+			using (MainForm form = new MainForm(mainCtrl))
+			{
+				form.Show();
+				Drop(form, TestSupport.WritePicture(sourceFolder, "one.png", 30, 30), TestSupport.WritePicture(sourceFolder, "two.png", 30, 30));
+				ListBox list = TestSupport.Find<ListBox>(form, "listBoxConverted");
+				list.SetSelected(0, true);
+				list.SetSelected(1, true);
+
+				Press(list, Keys.Control | Keys.C);
+				Assert.Equal(new[] { Path.Combine(saveFolder, "one.png"), Path.Combine(saveFolder, "two.png") }, Clipboard.GetFileDropList().Cast<string>());
+
+				File.Delete(Path.Combine(saveFolder, "one.png"));
+				Assert.Equal(Properties.Resources.MessageOfNotFoundSomePicturesWhenCopyToClipboard, TestSupport.Answer(() => Press(list, Keys.Control | Keys.C), DialogResult.OK));
+				Assert.Equal(new[] { Path.Combine(saveFolder, "two.png") }, Clipboard.GetFileDropList().Cast<string>());
+			}
+		}
+
+		[Fact]
+		public void OpenHandsThePictureToTheDesktopOrSaysItIsGone()
+		{
+			string bin = TestSupport.NewFolder();
+			string opened = Path.Combine(bin, "opened");
+			File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+			Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+			try
+			{
+				using (MainForm form = new MainForm(TestSupport.NewMainControl(saveFolder)))
+				{
+					form.Show();
+					Drop(form, TestSupport.WritePicture(sourceFolder, "shown.png", 30, 30));
+					ListBox list = TestSupport.Find<ListBox>(form, "listBoxConverted");
+					list.SetSelected(0, true);
+					string converted = Path.Combine(saveFolder, "shown.png");
+
+					Press(list, Keys.Return);
+					TestSupport.WaitFor(() => File.Exists(opened) && File.ReadAllText(opened).Length > 0);
+					Assert.Equal(converted, File.ReadAllText(opened).TrimEnd());
+
+					File.Delete(converted);
+					Assert.Equal(Properties.Resources.MessageOfNotFoundTheFile, TestSupport.Answer(() => Press(list, Keys.Return), DialogResult.OK));
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
+		}
+
+		[Fact]
+		public void BatchesRunSideBySideAndKeepTheWindowOpen()
+		{
+			MainControl mainCtrl = TestSupport.NewMainControl(saveFolder);
+			using (MainForm form = new MainForm(mainCtrl))
+			{
+				form.Show();
+				string picture = TestSupport.WritePicture(sourceFolder, "same.png", 200, 200);
+				StartDrop(form, picture);
+				StartDrop(form, picture);
+				Assert.Equal(2, Application.OpenForms.OfType<ProgressForm>().Count());
+
+				Assert.Equal(Properties.Resources.MessageOfConvertingOtherPictures, TestSupport.Answer(form.Close, DialogResult.OK));
+				Assert.True(form.Visible);
+
+				TestSupport.WaitForBatches();
+				Assert.Equal(new[] { "same(1).png", "same.png" }, TestSupport.Find<ListBox>(form, "listBoxConverted").Items.Cast<string>().OrderBy(n => n, StringComparer.Ordinal));
+				Assert.Equal(2, Directory.GetFiles(saveFolder).Length);
 			}
 		}
 
@@ -143,8 +299,10 @@ namespace PictConvUp.Tests
 			Assert.True(form.Visible);
 			Assert.Equal(2, Directory.GetFiles(saveFolder).Length);
 
+			Label hint = TestSupport.Find<Label>(form, "labelDropHint");
 			TestSupport.Answer(form.Close, DialogResult.Yes);
 			Assert.False(Directory.Exists(saveFolder));
+			Assert.Equal("Deleting 2 of 2", hint.Text);
 		}
 
 		[Fact]

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -131,10 +132,12 @@ namespace PictConvUp.Tests
 		}
 
 		/// <summary>
-		/// Answers the message box that showModal opens with the given result.
+		/// Answers the message box that showModal opens with the given result, and returns its
+		/// message (kept in a field of Mono's message box window).
 		/// </summary>
-		public static void Answer(Action showModal, DialogResult answer)
+		public static string Answer(Action showModal, DialogResult answer)
 		{
+			string message = null;
 			Drive(showModal, () =>
 			{
 				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.GetType().Name.Contains("MessageBox"));
@@ -142,9 +145,36 @@ namespace PictConvUp.Tests
 				{
 					return false;
 				}
+				message = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 				box.DialogResult = answer;
 				return true;
 			});
+			return message;
+		}
+
+		/// <summary>
+		/// Runs the UI thread's messages until done returns true, for at most 60 seconds.
+		/// </summary>
+		public static void WaitFor(Func<bool> done)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!done())
+			{
+				if (watch.Elapsed > TimeSpan.FromSeconds(60))
+				{
+					throw new TimeoutException();
+				}
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		/// <summary>
+		/// Waits until every progress window has finished and closed.
+		/// </summary>
+		public static void WaitForBatches()
+		{
+			WaitFor(() => !Application.OpenForms.OfType<ProgressForm>().Any());
 		}
 	}
 }
