@@ -127,7 +127,10 @@ namespace PictConvUp
 		/// </summary>
 		private List<ConvertedImageInfo> SelectedImages()
 		{
-			return listBoxConverted.SelectedIndices.Cast<int>().Select(i => imageManagement.ConvertedImageList[i]).ToList();
+			lock (imageManagement.ConvertedImageList)
+			{
+				return listBoxConverted.SelectedIndices.Cast<int>().Select(i => imageManagement.ConvertedImageList[i]).ToList();
+			}
 		}
 
 		private void listBoxConverted_SelectedIndexChanged(object sender, EventArgs e)
@@ -166,18 +169,19 @@ namespace PictConvUp
 
 		private void toolStripMenuItemOpen_Click(object sender, EventArgs e)
 		{
-			if (listBoxConverted.SelectedIndex >= 0)
+			ConvertedImageInfo info = SelectedImages().FirstOrDefault();
+			if (info != null)
 			{
-				string path = imageManagement.ConvertedImageList[listBoxConverted.SelectedIndex].ConvertedPath;
-				OpenWithDesktop(path, File.Exists(path), Resources.MessageOfNotFoundTheFile, Resources.MessageOfCouldNotOpenTheFile);
+				OpenWithDesktop(info.ConvertedPath, File.Exists(info.ConvertedPath), Resources.MessageOfNotFoundTheFile, Resources.MessageOfCouldNotOpenTheFile);
 			}
 		}
 
 		private void toolStripMenuItemOpenFolder_Click(object sender, EventArgs e)
 		{
-			if (listBoxConverted.SelectedIndex >= 0)
+			ConvertedImageInfo info = SelectedImages().FirstOrDefault();
+			if (info != null)
 			{
-				string path = Path.GetDirectoryName(imageManagement.ConvertedImageList[listBoxConverted.SelectedIndex].ConvertedPath);
+				string path = Path.GetDirectoryName(info.ConvertedPath);
 				OpenWithDesktop(path, Directory.Exists(path), Resources.MessageOfNotFoundTheDirectory, Resources.MessageOfCouldNotOpenTheDirectory);
 			}
 		}
