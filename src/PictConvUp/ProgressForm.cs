@@ -303,9 +303,12 @@ namespace PictConvUp
 			if (e.Cancelled || mainCtrl.Configuration.ActionOfConvertWindowWhenConverted == ActionOfWorkedWindow.Close ||
 			(!failed && mainCtrl.Configuration.ActionOfConvertWindowWhenConverted == ActionOfWorkedWindow.DontCloseOnlyWhenFailed))
 			{
-				// Mono ignores Close while another window's dialog disables this one, so it is
-				// closed again once enabled.
-				this.EnabledChanged += (s, a) => { if (this.Enabled) this.Close(); };
+				// Mono ignores a close while another form's dialog (ShowDialog or MessageBox.Show) is
+				// the active form or has this one disabled, so Close is tried again whenever the
+				// application is idle until this window is gone.
+				EventHandler closeWhenIdle = (s, a) => this.Close();
+				Application.Idle += closeWhenIdle;
+				this.Disposed += (s, a) => Application.Idle -= closeWhenIdle;
 				this.Close();
 				return;
 			}

@@ -276,7 +276,8 @@ namespace PictConvUp.Tests
 				StartDrop(form, picture);
 				Assert.Equal(2, Application.OpenForms.OfType<ProgressForm>().Count());
 
-				Assert.Equal(Properties.Resources.MessageOfConvertingOtherPictures, TestSupport.Answer(form.Close, DialogResult.OK));
+				// The box is answered only once both batches have ended, while their windows cannot close.
+				Assert.Equal(Properties.Resources.MessageOfConvertingOtherPictures, TestSupport.Answer(form.Close, DialogResult.OK, () => Application.OpenForms.OfType<ProgressForm>().All(p => !p.Converting)));
 				Assert.True(form.Visible);
 
 				TestSupport.WaitForBatches();

@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -133,9 +134,10 @@ namespace PictConvUp.Tests
 
 		/// <summary>
 		/// Answers the message box that showModal opens with the given result, and returns its
-		/// message (kept in a field of Mono's message box window).
+		/// message (kept in a field of Mono's message box window), once ready returns true if given.
+		/// The box is made the active window meanwhile, as a window manager makes it.
 		/// </summary>
-		public static string Answer(Action showModal, DialogResult answer)
+		public static string Answer(Action showModal, DialogResult answer, Func<bool> ready = null)
 		{
 			string message = null;
 			Drive(showModal, () =>
@@ -145,15 +147,48 @@ namespace PictConvUp.Tests
 				{
 					return false;
 				}
+				SetActiveWindow(box.Handle);
+				if (ready != null && !ready())
+				{
+					return false;
+				}
 				message = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 				box.DialogResult = answer;
 				return true;
 			});
+			SetActiveWindow(IntPtr.Zero);
 			return message;
 		}
 
 		/// <summary>
-		/// Runs the UI thread's messages until done returns true, for at most 60 seconds.
+		/// Names the window in the root window's _NET_ACTIVE_WINDOW, where a window manager names
+		/// the active window and Mono's Form.ActiveForm reads it; IntPtr.Zero names none.
+		/// </summary>
+		private static void SetActiveWindow(IntPtr window)
+		{
+			IntPtr display = XOpenDisplay(null);
+			XChangeProperty(display, XDefaultRootWindow(display), XInternAtom(display, "_NET_ACTIVE_WINDOW", false), (IntPtr)33, 32, 0, ref window, 1);
+			XCloseDisplay(display);
+		}
+
+		[DllImport("libX11.so.6")]
+		private static extern IntPtr XOpenDisplay(string name);
+
+		[DllImport("libX11.so.6")]
+		private static extern IntPtr XDefaultRootWindow(IntPtr display);
+
+		[DllImport("libX11.so.6")]
+		private static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+
+		[DllImport("libX11.so.6")]
+		private static extern int XChangeProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int count);
+
+		[DllImport("libX11.so.6")]
+		private static extern int XCloseDisplay(IntPtr display);
+
+		/// <summary>
+		/// Runs the UI thread's messages until done returns true, for at most 60 seconds, raising
+		/// Idle after them as the program's message loop does.
 		/// </summary>
 		public static void WaitFor(Func<bool> done)
 		{
@@ -165,6 +200,7 @@ namespace PictConvUp.Tests
 					throw new TimeoutException();
 				}
 				Application.DoEvents();
+				Application.RaiseIdle(EventArgs.Empty);
 				System.Threading.Thread.Sleep(10);
 			}
 		}
