@@ -296,6 +296,12 @@ namespace PictConvUp
 
 		private void backgroundWorkerConvertingImage_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			// An error that ended the work, such as a failed clipboard call, is shown before the
+			// window closes or tells that the conversion finished.
+			if (e.Error != null)
+			{
+				ConvErrorMessageBoxShow.ShowMessageBoxConvertError(this, null, this.Text, e.Error);
+			}
 			// This must be set before Close() below, or FormClosing would refuse to close.
 			this.allowClose = true;
 			this.AcceptButton = buttonCancel;

@@ -74,5 +74,17 @@ namespace PictConvUp.Tests
 			StringCollection dropList = Clipboard.GetFileDropList();
 			Assert.Equal(imageManagement.ConvertedImageList.Select(i => i.ConvertedPath), dropList.Cast<string>());
 		}
+
+		[Fact]
+		public void BatchShowsAnErrorOfItsLastStepsBeforeTheWindowCloses()
+		{
+			MainControl mainCtrl = TestSupport.NewMainControl(saveFolder);
+			string[] files = { TestSupport.WritePicture(sourceFolder, "first.png", 40, 20) };
+			ProgressForm form = new ProgressForm(files, 0, files.Length, mainCtrl, imageManagement, new Converter(mainCtrl), () => throw new IOException("The list could not be renewed."));
+
+			// Mono's Invoke wraps the error, so the box shows the message inside the wrapper's text.
+			Assert.Contains("The list could not be renewed.", TestSupport.Answer(() => form.ShowDialog(), DialogResult.OK));
+			Assert.True(form.IsDisposed);
+		}
 	}
 }
