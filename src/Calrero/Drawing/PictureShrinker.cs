@@ -144,53 +144,53 @@ namespace Calrero.Drawing
 					gr.InterpolationMode = InterpolationMode.NearestNeighbor;
 
 					// 真ん中に、縮小前画像と全く同じ画像を配置
-					gr.DrawImage(toConvert, new Rectangle(100, 100, toConvert.Width, toConvert.Height));
+					gr.DrawImage(toConvert, new Rectangle(buffer, buffer, toConvert.Width, toConvert.Height));
 
 					// 上辺部分は、原画の最上段を横方向にストレッチさせてから上端の100px分に貼り付ける
 					gr.DrawImage(toConvert,
-						new Rectangle(100, 0, toConvert.Width, buffer),
+						new Rectangle(buffer, 0, toConvert.Width, buffer),
 						new Rectangle(0, 0, toConvert.Width, 1),
 						GraphicsUnit.Pixel);
 
 					// 下辺部分は、原画の最下段を横方向にストレッチさせてから下端の100px分に貼り付ける
 					gr.DrawImage(toConvert,
-						new Rectangle(100, buffImg.Height - buffer, toConvert.Width, 100),
+						new Rectangle(buffer, buffImg.Height - buffer, toConvert.Width, buffer),
 						new Rectangle(0, toConvert.Height - 1, toConvert.Width, 1),
 						GraphicsUnit.Pixel);
 
 					// 左辺部分は、原画の最左列を直下方向にストレッチさせてから左端の100px分に貼り付ける
 					gr.DrawImage(toConvert,
-						new Rectangle(0, 100, 100, toConvert.Height),
+						new Rectangle(0, buffer, buffer, toConvert.Height),
 						new Rectangle(0, 0, 1, toConvert.Height),
 						GraphicsUnit.Pixel);
 
 					// 右辺部分は、原画の最右列を直下方向にストレッチさせてから右端の100px分に貼り付ける
 					gr.DrawImage(toConvert,
-						new Rectangle(buffImg.Width - buffer, 100, 100, toConvert.Height),
+						new Rectangle(buffImg.Width - buffer, buffer, buffer, toConvert.Height),
 						new Rectangle(toConvert.Width - 1, 0, 1, toConvert.Height),
 						GraphicsUnit.Pixel);
 
 					// 左上角
 					gr.DrawImage(toConvert,
-						new Rectangle(0, 0, 100, 100),
+						new Rectangle(0, 0, buffer, buffer),
 						new Rectangle(0, 0, 1, 1),
 						GraphicsUnit.Pixel);
 
 					// 右上角
 					gr.DrawImage(toConvert,
-						new Rectangle(buffImg.Width - buffer, 0, 100, 100),
+						new Rectangle(buffImg.Width - buffer, 0, buffer, buffer),
 						new Rectangle(toConvert.Width - 1, 0, 1, 1),
 						GraphicsUnit.Pixel);
 
 					// 左下角
 					gr.DrawImage(toConvert,
-						new Rectangle(0, buffImg.Height - buffer, 100, 100),
+						new Rectangle(0, buffImg.Height - buffer, buffer, buffer),
 						new Rectangle(0, toConvert.Height - 1, 1, 1),
 						GraphicsUnit.Pixel);
 
 					// 右下角
 					gr.DrawImage(toConvert,
-						new Rectangle(buffImg.Width - buffer, buffImg.Height - buffer, 100, 100),
+						new Rectangle(buffImg.Width - buffer, buffImg.Height - buffer, buffer, buffer),
 						new Rectangle(toConvert.Width - 1, toConvert.Height - 1, 1, 1),
 						GraphicsUnit.Pixel);
 				}
