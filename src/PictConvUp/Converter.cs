@@ -312,9 +312,9 @@ namespace PictConvUp
                         // and another of 1000x562. Their intersection, 1000x562, is the largest
                         // crop that fits. A frame height of zero throws DivideByZeroException
                         // here.
-                        decimal frameRatio = (decimal)frameSize.Width / (decimal)frameSize.Height;
-                        Size preCalcSize1 = new Size((int)((decimal)fromLocalFile.Height * frameRatio), fromLocalFile.Height);
-                        Size preCalcSize2 = new Size(fromLocalFile.Width, (int)((decimal)fromLocalFile.Width / frameRatio));
+                        decimal frameRatio = (decimal)frameSize.Width / frameSize.Height;
+                        Size preCalcSize1 = new Size((int)(fromLocalFile.Height * frameRatio), fromLocalFile.Height);
+                        Size preCalcSize2 = new Size(fromLocalFile.Width, (int)(fromLocalFile.Width / frameRatio));
                         Size cutSize = Rectangle.Intersect(
                             new Rectangle(Point.Empty, preCalcSize1),
                             new Rectangle(Point.Empty, preCalcSize2)).Size;
@@ -372,8 +372,7 @@ namespace PictConvUp
                 // image becomes 800x500.
                 if (!mainCtrl.Configuration.AllowMagnifyingSizeOfImage)
                 {
-                    Size imageSize = new Rectangle(new Point(0, 0), fromLocalFile.Size).Size;
-                    frameSize = Rectangle.Intersect(new Rectangle(new Point(0, 0), frameSize), new Rectangle(new Point(0, 0), imageSize)).Size;
+                    frameSize = Rectangle.Intersect(new Rectangle(Point.Empty, frameSize), new Rectangle(Point.Empty, fromLocalFile.Size)).Size;
                 }
                 bool convertResolution = false;
                 switch (mainCtrl.Configuration.WayOfDecideImageSize)
@@ -388,22 +387,22 @@ namespace PictConvUp
                     // 600x300.
                     case WayOfDecideImageSize.FillAllRangeOfFrame:
                         calcedSize.Width = frameSize.Width;
-                        calcedSize.Height = (int)(calcedSize.Width * ((double)fromLocalFile.Height / (double)fromLocalFile.Width));
+                        calcedSize.Height = (int)(calcedSize.Width * ((double)fromLocalFile.Height / fromLocalFile.Width));
                         if (calcedSize.Height < frameSize.Height)
                         {
                             calcedSize.Height = frameSize.Height;
-                            calcedSize.Width = (int)(calcedSize.Height * ((double)fromLocalFile.Width / (double)fromLocalFile.Height));
+                            calcedSize.Width = (int)(calcedSize.Height * ((double)fromLocalFile.Width / fromLocalFile.Height));
                         }
                         break;
                     // Contain: scale by height first; if the width overflows, scale by width
                     // instead. A 1000x500 image into a 300x300 frame gives 300x150.
                     case WayOfDecideImageSize.PutAllRangeOfImageInFrame:
                         calcedSize.Height = frameSize.Height;
-                        calcedSize.Width = (int)(calcedSize.Height * ((double)fromLocalFile.Width / (double)fromLocalFile.Height));
+                        calcedSize.Width = (int)(calcedSize.Height * ((double)fromLocalFile.Width / fromLocalFile.Height));
                         if (frameSize.Width < calcedSize.Width)
                         {
                             calcedSize.Width = frameSize.Width;
-                            calcedSize.Height = (int)(calcedSize.Width * ((double)fromLocalFile.Height / (double)fromLocalFile.Width));
+                            calcedSize.Height = (int)(calcedSize.Width * ((double)fromLocalFile.Height / fromLocalFile.Width));
                         }
                         break;
                     case WayOfDecideImageSize.DontConvert:
@@ -419,7 +418,7 @@ namespace PictConvUp
                         {
                             calcedSize.Width = fromLocalFile.Width;
                         }
-                        calcedSize.Height = (int)(calcedSize.Width * ((double)fromLocalFile.Height / (double)fromLocalFile.Width));
+                        calcedSize.Height = (int)(calcedSize.Width * ((double)fromLocalFile.Height / fromLocalFile.Width));
                         break;
                     case WayOfDecideImageSize.MetricByHeight:
                         calcedSize.Height = frameSize.Height;
@@ -427,7 +426,7 @@ namespace PictConvUp
                         {
                             calcedSize.Height = fromLocalFile.Height;
                         }
-                        calcedSize.Width = (int)(calcedSize.Height * ((double)fromLocalFile.Width / (double)fromLocalFile.Height));
+                        calcedSize.Width = (int)(calcedSize.Height * ((double)fromLocalFile.Width / fromLocalFile.Height));
                         break;
                     default:
                         break;

@@ -212,7 +212,7 @@ namespace Calrero.Drawing
 		protected override void LibpngSetIhdr(IntPtr readOrWriteStructPtr, IntPtr infoStructPtr, Size size, int depth,
 			LibpngColorType colorType,
 			LibpngInterlaceType interlaceType, LibpngCompressionType compressionType, LibpngFilterType filterType) =>
-			png_set_IHDR(readOrWriteStructPtr, infoStructPtr, (int)size.Width, size.Height, depth,
+			png_set_IHDR(readOrWriteStructPtr, infoStructPtr, size.Width, size.Height, depth,
 				colorType, interlaceType, compressionType, filterType);
 
 		/// <summary>
