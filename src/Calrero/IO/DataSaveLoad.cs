@@ -101,7 +101,7 @@ namespace Calrero.IO{
 			Save(saveInstance, pathOfTemporaryFile);
 
 			//ファイル置き換え・・・フォールバックでFileクラスで処理してみる
-			bool doInFallBack = false;
+			bool replaced = false;
 			// MoveFileEx with REPLACE_EXISTING swaps the temporary file in, and WRITE_THROUGH
 			// returns only after the move is flushed to disk. A failure raises Win32Exception with
 			// the last error code.
@@ -113,7 +113,7 @@ namespace Calrero.IO{
 					if( DataSaveLoad.WindowsNativeWrapper.MoveFileEx(pathOfTemporaryFile, pathOfSettingFile, DataSaveLoad.WindowsNativeWrapper.MOVEFILE_REPLACE_EXISTING |
 						DataSaveLoad.WindowsNativeWrapper.MOVEFILE_WRITE_THROUGH) ){
 						//成功・・・
-						doInFallBack = true;
+						replaced = true;
 					}else{
 						//Winの場合既存ファイルを置き換えなどしなのでIO系Exceptionは返さないはず。
 						throw new System.ComponentModel.Win32Exception(System.Runtime.InteropServices.Marshal.GetLastWin32Error());
@@ -127,7 +127,7 @@ namespace Calrero.IO{
 
 			// File.Replace needs the destination to exist, which is why the settings file is
 			// created first when it is missing.
-			if( doInFallBack == false ){
+			if( replaced == false ){
 				//失敗！各プラットフォーム向けフォールバッククラスへ移行！
 				File.Replace(pathOfTemporaryFile, pathOfSettingFile, null);
 			}
