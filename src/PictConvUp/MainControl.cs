@@ -106,18 +106,17 @@ namespace PictConvUp
 		/// </summary>
 		public void OptimizePresets()
 		{
-			List<Size> temp = Configuration.PresetOfSizeOfConvertedImage;
-			List<Size> objCasheResult = new List<Size>();
-			foreach (var item in temp)
+			List<Size> optimizedPresets = new List<Size>();
+			foreach (var item in Configuration.PresetOfSizeOfConvertedImage)
 			{
 				// Sizes with a zero side and exact duplicates are dropped.
-				if (item.Width != 0 && item.Height != 0 && !objCasheResult.Contains(item))
+				if (item.Width != 0 && item.Height != 0 && !optimizedPresets.Contains(item))
 				{
-					objCasheResult.Add(item);
+					optimizedPresets.Add(item);
 				}
-				objCasheResult.Sort(SizeCompare);
+				optimizedPresets.Sort(SizeCompare);
 			}
-			Configuration.PresetOfSizeOfConvertedImage = objCasheResult;
+			Configuration.PresetOfSizeOfConvertedImage = optimizedPresets;
 		}
 
 		/// <summary>
